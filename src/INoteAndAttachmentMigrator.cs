@@ -1,0 +1,9 @@
+using System.Data.Common;
+
+namespace Brirelia.BuildingBlocks.NotesAndAttachments.Store
+{
+    public interface INoteAndAttachmentMigrator
+    {
+        void ApplyMigration(DbConnection dbConnection);
+    }
+}

@@ -1,0 +1,50 @@
+using System.Threading.Tasks;
+using Microsoft.Data.SqlClient;
+using Microsoft.Extensions.DependencyInjection;
+using Xunit;
+
+namespace Brirelia.BuildingBlocks.NotesAndAttachments.Store.Tests
+{
+    // Job 1: a host registers the store; nothing here opens the SQL Server connection.
+    public class ServiceExtensionsTests
+    {
+        private class HostUserProvider : INotesAndAttachmentsUserProvider
+        {
+            public Task<INotesAndAttachmentsUser> GetUser(string id) =>
+                Task.FromResult<INotesAndAttachmentsUser>(new NotesAndAttachmentsUser(id, "Host " + id));
+        }
+
+        private static IServiceScope Register(IServiceCollection services, IDbContextSchema schema = null)
+        {
+            services.AddNoteAndAttachmentStore(_ => new NotesAndAttachmentsUser("u1", "Ana"),
+                _ => new SqlConnection("Server=localhost;Database=Store;"), schema);
+            return services.BuildServiceProvider().CreateScope();
+        }
+
+        [Fact]
+        public void Registers_service_migrator_current_user_and_default_schema()
+        {
+            using var scope = Register(new ServiceCollection());
+            var provider = scope.ServiceProvider;
+
+            Assert.IsType<NoteAndAttachmentService>(provider.GetRequiredService<INoteAndAttachmentService>());
+            Assert.IsType<NoteAndAttachmentMigrator>(provider.GetRequiredService<INoteAndAttachmentMigrator>());
+            Assert.IsType<NullNotesAndAttachmentsUserProvider>(provider.GetRequiredService<INotesAndAttachmentsUserProvider>());
+            Assert.Equal("Ana", provider.GetRequiredService<INotesAndAttachmentsUser>().Name);
+            Assert.Equal("notesandattachments", provider.GetRequiredService<IDbContextSchema>().Name);
+            Assert.Equal("notesandattachments", provider.GetRequiredService<NoteAndAttachmentContext>().Schema.Name);
+        }
+
+        [Fact]
+        public void Keeps_the_hosts_user_provider_and_the_given_schema()
+        {
+            var services = new ServiceCollection();
+            services.AddScoped<INotesAndAttachmentsUserProvider, HostUserProvider>();
+            using var scope = Register(services, new DbContextSchema("tenant_a"));
+            var provider = scope.ServiceProvider;
+
+            Assert.IsType<HostUserProvider>(provider.GetRequiredService<INotesAndAttachmentsUserProvider>());
+            Assert.Equal("tenant_a", provider.GetRequiredService<NoteAndAttachmentContext>().Schema.Name);
+        }
+    }
+}
