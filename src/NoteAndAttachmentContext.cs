@@ -46,9 +46,8 @@ namespace Brirelia.BuildingBlocks.NotesAndAttachments.Store
             builder.Property(x => x.CreatedUserId).HasMaxLength(50).IsRequired(false);
             builder.Property(x => x.DeletedDate).IsRequired(false);
             builder.Property(x => x.DeletedUserId).HasMaxLength(50).IsRequired(false);
-            // Unique on Aggregate plus AggregateId, so each business record can hold only one note
-            // row, deleted ones included; a second insert for the same record fails on save.
-            builder.HasIndex(x => new { x.Aggregate, x.AggregateId }).IsUnique(true).IsClustered(false);
+            // Not unique: a business record holds many notes, found through this index.
+            builder.HasIndex(x => new { x.Aggregate, x.AggregateId }).IsUnique(false).IsClustered(false);
         }
 
         private void ConfigureAttachmentEntry(EntityTypeBuilder<AttachmentEntry> builder)
@@ -71,8 +70,8 @@ namespace Brirelia.BuildingBlocks.NotesAndAttachments.Store
             builder.Property(x => x.CreatedUserId).HasMaxLength(50).IsRequired(false);
             builder.Property(x => x.DeletedDate).IsRequired(false);
             builder.Property(x => x.DeletedUserId).HasMaxLength(50).IsRequired(false);
-            // Same uniqueness as notes: at most one attachment row per business record.
-            builder.HasIndex(x => new { x.Aggregate, x.AggregateId }).IsUnique(true).IsClustered(false);
+            // Same index as notes: a business record holds many attachments.
+            builder.HasIndex(x => new { x.Aggregate, x.AggregateId }).IsUnique(false).IsClustered(false);
         }
 
     }
