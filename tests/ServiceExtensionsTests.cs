@@ -1,11 +1,13 @@
 using System.Threading.Tasks;
 using Microsoft.Data.SqlClient;
+using Microsoft.EntityFrameworkCore.Infrastructure;
+using Microsoft.EntityFrameworkCore.Migrations;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 
 namespace Brirelia.BuildingBlocks.NotesAndAttachments.Store.Tests
 {
-    // Job 1: a host registers the store; nothing here opens the SQL Server connection.
+    // Job 1, and job 2's T-SQL: a host registers the store; nothing here opens the SQL Server connection.
     public class ServiceExtensionsTests
     {
         private class HostUserProvider : INotesAndAttachmentsUserProvider
@@ -32,7 +34,9 @@ namespace Brirelia.BuildingBlocks.NotesAndAttachments.Store.Tests
             Assert.IsType<NullNotesAndAttachmentsUserProvider>(provider.GetRequiredService<INotesAndAttachmentsUserProvider>());
             Assert.Equal("Ana", provider.GetRequiredService<INotesAndAttachmentsUser>().Name);
             Assert.Equal("notesandattachments", provider.GetRequiredService<IDbContextSchema>().Name);
-            Assert.Equal("notesandattachments", provider.GetRequiredService<NoteAndAttachmentContext>().Schema.Name);
+            var context = provider.GetRequiredService<NoteAndAttachmentContext>();
+            Assert.Equal("notesandattachments", context.Schema.Name);
+            Assert.Contains("[notesandattachments].[_EFMigrationHistory]", context.GetService<IMigrator>().GenerateScript());
         }
 
         [Fact]
@@ -44,7 +48,16 @@ namespace Brirelia.BuildingBlocks.NotesAndAttachments.Store.Tests
             var provider = scope.ServiceProvider;
 
             Assert.IsType<HostUserProvider>(provider.GetRequiredService<INotesAndAttachmentsUserProvider>());
-            Assert.Equal("tenant_a", provider.GetRequiredService<NoteAndAttachmentContext>().Schema.Name);
+            var context = provider.GetRequiredService<NoteAndAttachmentContext>();
+            Assert.Equal("tenant_a", context.Schema.Name);
+
+            var script = context.GetService<IMigrator>().GenerateScript();
+            Assert.Contains("CREATE SCHEMA [tenant_a]", script);
+            Assert.Contains("CREATE TABLE [tenant_a].[note]", script);
+            Assert.Contains("CREATE TABLE [tenant_a].[attachment]", script);
+            Assert.Contains("CREATE TABLE [tenant_a].[_EFMigrationHistory]", script);
+            Assert.Contains("CREATE NONCLUSTERED INDEX [IX_note_Aggregate_AggregateId] ON [tenant_a].[note]", script);
+            Assert.Contains("CREATE NONCLUSTERED INDEX [IX_attachment_Aggregate_AggregateId] ON [tenant_a].[attachment]", script);
         }
     }
 }
