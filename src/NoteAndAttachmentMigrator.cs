@@ -40,7 +40,7 @@ namespace Brirelia.BuildingBlocks.NotesAndAttachments.Store
 
 
             // The schema must reach the context too, or the model would target the default schema.
-            var ctx = new NoteAndAttachmentContext(builder.Options, new DbContextSchema( _schema.Name));
+            using var ctx = new NoteAndAttachmentContext(builder.Options, new DbContextSchema( _schema.Name));
             ctx.Database.Migrate();
         }
     }
