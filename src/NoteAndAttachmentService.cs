@@ -41,7 +41,7 @@ namespace Brirelia.BuildingBlocks.NotesAndAttachments.Store
                 note.DeletedUserId = userId;
                 note.DeletedDate = DateTime.UtcNow;
                 // Needed because queries are untracked; without it SaveChanges writes nothing.
-                _context.Entry(note).State = Microsoft.EntityFrameworkCore.EntityState.Modified;
+                _context.Entry(note).State = EntityState.Modified;
                 await _context.SaveChangesAsync();
             }
             else
@@ -60,7 +60,7 @@ namespace Brirelia.BuildingBlocks.NotesAndAttachments.Store
                 note.IsDeleted = true;
                 note.DeletedUserId = userId;
                 note.DeletedDate = DateTime.UtcNow;
-                _context.Entry(note).State = Microsoft.EntityFrameworkCore.EntityState.Modified;
+                _context.Entry(note).State = EntityState.Modified;
             }
 
             await _context.SaveChangesAsync();

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Data.Common;
 using System.Reflection;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Infrastructure;
@@ -34,7 +35,7 @@ namespace Brirelia.BuildingBlocks.NotesAndAttachments.Store
             {
                 // The connection factory runs once per context instance, since the options
                 // callback is scoped; if the result is not a DbConnection, the cast yields null.
-                options.UseSqlServer(connectionFactory(sp) as System.Data.Common.DbConnection, sqlOptions =>
+                options.UseSqlServer(connectionFactory(sp) as DbConnection, sqlOptions =>
                 {
                     sqlOptions.MigrationsHistoryTable("_EFMigrationHistory", schema);
                     sqlOptions.MigrationsAssembly(typeof(NoteAndAttachmentContext).GetTypeInfo().Assembly.GetName().Name);
