@@ -114,7 +114,7 @@ namespace Brirelia.BuildingBlocks.NotesAndAttachments.Store
         public async Task<AttachmentPathDto> GetAttachmentPathAsync(Guid id)
         {
             // Deleted attachments yield null here, so their paths cannot be fetched.
-            var attach = await _context.Attachments.Where(x => !x.IsDeleted).Select(x => new AttachmentPathDto
+            return await _context.Attachments.Where(x => !x.IsDeleted).Select(x => new AttachmentPathDto
             {
                 Id = x.Id,
                 Name = x.Name,
@@ -122,13 +122,12 @@ namespace Brirelia.BuildingBlocks.NotesAndAttachments.Store
                 MimeType = x.MimeType,
                 Extension = x.Extension
             }).FirstOrDefaultAsync(x => x.Id == id);
-            return attach;
         }
         public async Task<AttachmentInfoDto> GetAttachmentInfosAsync(Guid id)
         {
             // Unlike the path lookup, this returns deleted attachments too, and CreatedUserName is
             // left unset.
-            var attach = await _context.Attachments.Select(x => new AttachmentInfoDto
+            return await _context.Attachments.Select(x => new AttachmentInfoDto
             {
                 Id = x.Id,
                 Name = x.Name,
@@ -142,7 +141,6 @@ namespace Brirelia.BuildingBlocks.NotesAndAttachments.Store
                 CreatedUserId = x.CreatedUserId,
                 DeletedUserId = x.DeletedUserId                
             }).FirstOrDefaultAsync(x => x.Id == id);
-            return attach;
         }
         /// <summary>
         /// Newest first; onlyActives false includes soft-deleted notes.
