@@ -1,6 +1,6 @@
 // STAND-IN: a replacement for SQL Server, the store's real host, which can't be had here. It hands
 // on to EF Core's SQLite provider: an open in-memory SQLite database with the tables made from the
-// project's own model. Tests and the example run the store's jobs on it; the library itself keeps
+// project's own model. Tests and the example run the store on it; the library itself keeps
 // UseSqlServer.
 using System;
 using Microsoft.Data.Sqlite;

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Brirelia.BuildingBlocks.NotesAndAttachments.Store.Tests
 {
-    // Job 3: migration tooling builds its context from the design-time factory, in the default schema.
+    // Migration tooling builds its context from the design-time factory, in the default schema.
     public class DesignTimeFactoryTests
     {
         [Fact]

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Brirelia.BuildingBlocks.NotesAndAttachments.Store.Tests
 {
-    // Job 12: entries are checked before they are stored.
+    // Entries are checked before they are stored.
     public class EntryValidationTests
     {
         [Fact]

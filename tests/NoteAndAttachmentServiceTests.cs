@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Brirelia.BuildingBlocks.NotesAndAttachments.Store.Tests
 {
-    // Jobs 4 to 11 on the SQLite stand-in; each call gets a fresh context and service, as a host's scope does.
+    // The service on the SQLite stand-in; each call gets a fresh context and service, as a host's scope does.
     public sealed class NoteAndAttachmentServiceTests : IDisposable
     {
         private class UserProvider : INotesAndAttachmentsUserProvider

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Brirelia.BuildingBlocks.NotesAndAttachments.Store.Tests
 {
-    // Job 1, and job 2's T-SQL: a host registers the store; nothing here opens the SQL Server connection.
+    // A host registers the store, and the migration's T-SQL; nothing here opens the SQL Server connection.
     public class ServiceExtensionsTests
     {
         private class HostUserProvider : INotesAndAttachmentsUserProvider
