@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Brirelia.BuildingBlocks.NotesAndAttachments.Store.Tests
 {
-    // A host registers the store, and the migration's T-SQL; nothing here opens the SQL Server connection.
+    // A host registers the store, and the migration's T-SQL is checked; nothing here opens the SQL Server connection.
     public class ServiceExtensionsTests
     {
         private class HostUserProvider : INotesAndAttachmentsUserProvider
